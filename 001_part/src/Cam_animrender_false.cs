@@ -1,0 +1,4 @@
+using UnityEngine;
+
+public class Cam_animrender_false : MonoBehaviour {
+}
