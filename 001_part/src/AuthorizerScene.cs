@@ -1,4 +1,5 @@
 using Jalsato;
+using UnityEngine;
 
 [ExecuteInEditMode]
 public class AuthorizerScene: UnityEngine.MonoBehaviour {

@@ -2,18 +2,18 @@ using UnityEngine;
 
 public class CONSTANTS {
 
-	public static string USER_ID						= "(user ID)";
+	public static string USER_ID						= "20000001";
 	public static string APPLICATION_ID					= "(application ID)";
-	public static string FRIEND1_ID						= "(friend user ID)";
-	public static string FRIEND2_ID						= "(friend user ID)";
-	public static string FRIEND3_ID						= "(friend user ID)";
-	public static string FRIEND4_ID						= "(friend user ID)";
-	public static string IGNORING_ID					= "(ignored user ID)";
+	public static string FRIEND1_ID						= "20000002";
+	public static string FRIEND2_ID						= "20000003";
+	public static string FRIEND3_ID						= "20000004";
+	public static string FRIEND4_ID						= "20000005";
+	public static string IGNORING_ID					= "20000006";
 	
 	public static string LEADER_BOARD_ID_NUMERICAL_VALUE = "10001499";
-	public static string LEADER_BOARD_ID_TIME_SECONDS   = "(leader board ID)";
-	public static string LEADER_BOARD_ID_TIME_MINUTES   = "(leader board ID)";
-	public static string LEADER_BOARD_ID_TIME_HOURS     = "(leader board ID)";
+	public static string LEADER_BOARD_ID_TIME_SECONDS   = "10001500";
+	public static string LEADER_BOARD_ID_TIME_MINUTES   = "10001501";
+	public static string LEADER_BOARD_ID_TIME_HOURS     = "10001502";
 	public static string WALLET_CALLBACK_URL			= "(callback URL)";
 		
 		

@@ -1,0 +1,23 @@
+// Every test starts from a fresh engine, platform and game state: they share statics, so they run one at a time.
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class Fresh
+{
+    protected readonly Host host = new Host();
+
+    protected Fresh()
+    {
+        net.jalsato.asdk.unity.Server.Reset();
+        MenuGUI.checkSound = MenuGUI.is_sound_on = true;
+        MenuGUI.win_race1 = MenuGUI.win_race2 = MenuGUI.win_race3 = false;
+        MenuGUI.is_sunnyEnrnmnt_unlocked = MenuGUI.is_snowEnrnmnt_unlocked = MenuGUI.is_rainyEnrnmnt_unlocked = false;
+        MenuGUI.indian_track_selected = MenuGUI.monaco_track_selected = MenuGUI.australian_track_selected = false;
+    }
+
+    protected static T Script<T>(string objectName) where T : Component => Host.Find(objectName).GetComponent<T>();
+
+    protected static string Log => string.Join("\n", Player.log);
+}
