@@ -1,4 +1,5 @@
 // Every test starts from a fresh engine, platform and game state: they share statics, so they run one at a time.
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -20,4 +21,16 @@ public abstract class Fresh
     protected static T Script<T>(string objectName) where T : Component => Host.Find(objectName).GetComponent<T>();
 
     protected static string Log => string.Join("\n", Player.log);
+
+    /// <summary>The texts of the controls that the last GUI pass drew.</summary>
+    protected static string[] Controls => Player.lastPass.Select(c => c.text).ToArray();
+
+    protected static string[] Boxes => Player.lastPass.Where(c => c.kind == "box").Select(c => c.text).ToArray();
+
+    /// <summary>Clicks a control and returns what the first box then shows.</summary>
+    protected string Click(string label)
+    {
+        host.Do("click " + label);
+        return Boxes.FirstOrDefault();
+    }
 }

@@ -115,9 +115,9 @@ public class Lap_count : MonoBehaviour {
 		
 		if (is_lap_1_true == true && is_lap_2_true == true && is_lap_3_true == true&& is_lap_4_true == true&& is_lap_5_true == true) {
 			
+			TimerStart();
 			lap_count++;
 			go_once = 0;
-			TimerStart();
 
 			if(Avg_speed_count_for_once == 0){
 				bonus = (int)(Average_speed / average_count)* 10;
