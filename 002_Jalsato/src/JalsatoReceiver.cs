@@ -86,6 +86,20 @@ namespace Jalsato
             }
         }
 
+        /// <summary>
+        /// (支援端末：Android) プラグインが保持する画像をuuidで取得し、Texture2Dに変換します。
+        /// </summary>
+        /// <returns>画像。取得できない場合はnull</returns>
+        internal static Texture2D LoadImage(string plugin, string method, string uuid)
+        {
+            using (var jc = new AndroidJavaClass("net.jalsato.asdk.unity." + plugin))
+            using (var idpjo = jc.CallStatic<AndroidJavaObject>("getInstance"))
+            {
+                var texture = new Texture2D(4, 4);
+                return texture.LoadImage(idpjo.Call<byte[]>(method, uuid)) ? texture : null;
+            }
+        }
+
         private void OnSuccess(string message)
         {
             Dispatch(message, 0);

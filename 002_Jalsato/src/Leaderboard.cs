@@ -157,18 +157,12 @@ namespace Jalsato
         {
             GLog.d("Jalsato.Leaderboard#LoadIcon");
             JalsatoReceiver.CallPlugin("LeaderboardPlugin", "loadIcon", (json) => {
-                string uuid = MiniJSON.JsonDecode(json) as string;
-                using (var jc = new AndroidJavaClass("net.jalsato.asdk.unity.LeaderboardPlugin"))
-                using (var idpjo = jc.CallStatic<AndroidJavaObject>("getInstance"))
-                {
-                    var texture = new Texture2D(4, 4);
-                    bool success = texture.LoadImage(idpjo.Call<byte[]>("getIcon", uuid));
-                    if (success) {
-                        this._image = texture;
-                    }
-                    if (onComplete != null) {
-                        onComplete(success);
-                    }
+                var texture = JalsatoReceiver.LoadImage("LeaderboardPlugin", "getIcon", MiniJSON.JsonDecode(json) as string);
+                if (texture != null) {
+                    this._image = texture;
+                }
+                if (onComplete != null) {
+                    onComplete(texture != null);
                 }
             }, (error) => {
                 GLog.w(error);

@@ -148,18 +148,13 @@ namespace Jalsato
         {
             GLog.d("Jalsato.User#LoadThumbnail");
             JalsatoReceiver.CallPlugin("UserPlugin", "loadThumbnail", (json) => {
-                string uuid = MiniJSON.JsonDecode(json) as string;
-                using (var jc = new AndroidJavaClass("net.jalsato.asdk.unity.UserPlugin"))
-                using (var idpjo = jc.CallStatic<AndroidJavaObject>("getInstance"))
-                {
-                    var texture = new Texture2D(4, 4);
-                    if (texture.LoadImage(idpjo.Call<byte[]>("getThumbnail", uuid))) {
-                        if (onSuccess != null) {
-                            onSuccess(texture);
-                        }
-                    } else if (onFailure != null) {
-                        onFailure("Jalsato.User#LoadThumbnail failed!");
+                var texture = JalsatoReceiver.LoadImage("UserPlugin", "getThumbnail", MiniJSON.JsonDecode(json) as string);
+                if (texture != null) {
+                    if (onSuccess != null) {
+                        onSuccess(texture);
                     }
+                } else if (onFailure != null) {
+                    onFailure("Jalsato.User#LoadThumbnail failed!");
                 }
             }, onFailure, userId, (int)size);
         }

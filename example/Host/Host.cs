@@ -117,15 +117,21 @@ public class Host
             text.Append(control + "\n");
         foreach (var guiText in UnityEngine.Object.FindObjectsOfType<GUIText>())
             text.Append("[text] " + guiText.name + ": " + guiText.text + "\n");
-        for (int i = printed; i < Player.log.Count; i++)
+        // A run of log lines that repeats (the same one to four lines each frame) is printed once with its count.
+        var lines = Player.log.Skip(printed).ToList();
+        for (int i = 0; i < lines.Count;)
         {
-            int same = 1;
-            while (i + 1 < Player.log.Count && Player.log[i + 1] == Player.log[i])
+            int size = 1, times = 1;
+            for (int k = 1; k <= 4 && times == 1; k++)
             {
-                same++;
-                i++;
+                size = k;
+                while (i + (times + 1) * k <= lines.Count && lines.Skip(i + times * k).Take(k).SequenceEqual(lines.Skip(i).Take(k)))
+                    times++;
             }
-            text.Append(Player.log[i] + (same > 1 ? " (x" + same + ")" : "") + "\n");
+            if (times == 1)
+                size = 1;
+            text.Append(string.Join("\n", lines.Skip(i).Take(size)) + (times > 1 ? " (x" + times + ")" : "") + "\n");
+            i += size * times;
         }
         printed = Player.log.Count;
         var playing = UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying).Select(s => s.name + "/" + s.clip);
