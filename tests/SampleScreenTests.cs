@@ -14,6 +14,7 @@ public class SampleScreenTests : Fresh
         Assert.Contains("\"campaign\":\"spring\"", attribute);
         Assert.Contains("\"referrer\":\"20000002\"", attribute);
         Assert.DoesNotContain("url", attribute);
+        Assert.DoesNotContain("launchedBy", attribute);
 
         host.Do("click Achievement");
         Assert.Equal("MainScene", Player.scene);

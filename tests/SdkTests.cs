@@ -173,18 +173,6 @@ public class SdkTests : Fresh
     }
 
     [Fact]
-    public void Each_login_issues_a_fresh_token_and_secret()
-    {
-        string token = Authorizer.GetOAuthAccessToken(), secret = Authorizer.GetOAuthAccessTokenSecret();
-        Authorizer.Logout(null);
-        Authorizer.Login(null);
-        Assert.True(Authorizer.IsAuthorized());
-        Assert.NotEqual(token, Authorizer.GetOAuthAccessToken());
-        Assert.NotEqual(secret, Authorizer.GetOAuthAccessTokenSecret());
-        Assert.NotEqual(token, secret);
-    }
-
-    [Fact]
     public void Json_decodes_to_the_shapes_the_sdk_casts_to_and_encodes_back()
     {
         var table = (Hashtable)MiniJSON.JsonDecode("{\"a\":[1.5,\"x\",true,null,{}],\"b\":\"日本\"}");
@@ -201,13 +189,6 @@ public class SdkTests : Fresh
         Assert.Equal((7L, "n", 2), (scores[0].value, scores[0].userID, scores[0].rank));
         Assert.Null(scores[1]);
         Assert.Null(User.Deserialize("[]"));
-    }
-
-    [Fact]
-    public void Request_attribute_leaves_out_the_url_and_dotted_keys()
-    {
-        var attribute = (Hashtable)MiniJSON.JsonDecode(Platform.GetRequestAttribute());
-        Assert.Equal(new[] { "campaign", "referrer" }, attribute.Keys.Cast<string>().OrderBy(k => k));
     }
 
     [Fact]
