@@ -8,6 +8,8 @@ using UnityEngine;
 
 public class Host
 {
+    private const string Usage = "Commands: click LABEL [N], frame [N], wait SECONDS, key NAME, enter|stay|exit A B, speed OBJECT KMH, objects, load SCENE, quit\n";
+
     private int printed;
 
     public Host()
@@ -27,6 +29,18 @@ public class Host
 
     /// <summary>Carries out one typed command and returns the screen that follows it.</summary>
     public string Do(string command)
+    {
+        try
+        {
+            return Run(command);
+        }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+        {
+            return Usage;
+        }
+    }
+
+    private string Run(string command)
     {
         var words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0)
@@ -86,7 +100,7 @@ public class Host
                 Player.quit = true;
                 return "";
             default:
-                return "Commands: click LABEL [N], frame [N], wait SECONDS, key NAME, enter|stay|exit A B, speed OBJECT KMH, objects, load SCENE, quit\n";
+                return Usage;
         }
         return Screen();
     }
