@@ -154,8 +154,11 @@ namespace net.jalsato.asdk.unity
                 .Select(id => (JsonNode)Server.User((string)id)).ToArray()));
 
         public void loadThumbnail(string receiver, string identifier, string userId, int size) =>
-            Server.Answer(receiver, identifier, () => Server.User(userId) != null && size >= 0 && size < sizes.Length
-                ? Server.Keep("thumbnail_" + sizes[size] + ".png") : throw new Server.Refusal("Invalid image size: " + size));
+            Server.Answer(receiver, identifier, () =>
+            {
+                Server.User(userId);
+                return size >= 0 && size < sizes.Length ? Server.Keep("thumbnail_" + sizes[size] + ".png") : throw new Server.Refusal("Invalid image size: " + size);
+            });
 
         public byte[] getThumbnail(string uuid) => Server.Fetch(uuid);
 

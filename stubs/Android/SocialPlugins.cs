@@ -34,11 +34,18 @@ namespace net.jalsato.asdk.unity
         });
 
         public void deleteScore(string receiver, string identifier, string leaderboardId) => Server.Answer(receiver, identifier, () =>
-            Server.Find("leaderboards", leaderboardId) != null && Server.data["scores"][leaderboardId]?.AsObject().Remove(Server.LocalUser) == true
-                ? true : throw new Server.Refusal("The user has no score on " + leaderboardId));
+        {
+            Server.Find("leaderboards", leaderboardId);
+            return Server.data["scores"][leaderboardId]?.AsObject().Remove(Server.LocalUser) == true
+                ? true : throw new Server.Refusal("The user has no score on " + leaderboardId);
+        });
 
         public void loadIcon(string receiver, string identifier, string leaderboardId) =>
-            Server.Answer(receiver, identifier, () => Server.Find("leaderboards", leaderboardId) != null ? Server.Keep("icon.png") : null);
+            Server.Answer(receiver, identifier, () =>
+            {
+                Server.Find("leaderboards", leaderboardId);
+                return Server.Keep("icon.png");
+            });
 
         public byte[] getIcon(string uuid) => Server.Fetch(uuid);
     }
@@ -60,7 +67,11 @@ namespace net.jalsato.asdk.unity
             Server.Answer(receiver, identifier, () => Server.Find("achievements", achievementId)["completed"] = false);
 
         public void loadIcon(string receiver, string identifier, string achievementId, bool completed) =>
-            Server.Answer(receiver, identifier, () => Server.Find("achievements", achievementId) != null ? Server.Keep("icon.png") : null);
+            Server.Answer(receiver, identifier, () =>
+            {
+                Server.Find("achievements", achievementId);
+                return Server.Keep("icon.png");
+            });
 
         public byte[] getIcon(string uuid) => Server.Fetch(uuid);
 
@@ -160,7 +171,11 @@ namespace net.jalsato.asdk.unity
             Server.Answer(receiver, identifier, () => new JsonArray(ids.Select(Text).ToArray()));
 
         public void update(string receiver, string identifier, string textId, string text) =>
-            Server.Answer(receiver, identifier, () => Text(textId) != null ? texts[textId]["content"] = text : null);
+            Server.Answer(receiver, identifier, () =>
+            {
+                Text(textId);
+                return texts[textId]["content"] = text;
+            });
 
         public void delete(string receiver, string identifier, string textId) =>
             Server.Answer(receiver, identifier, () => texts.Remove(textId) ? true : throw new Server.Refusal("Text not found: " + textId));

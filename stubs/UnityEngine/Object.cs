@@ -36,7 +36,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool kept;
-        private bool activeSelf = true;
 
         public string tag = "Untagged";
 
@@ -49,13 +48,9 @@ namespace UnityEngine
             Player.objects.Add(this);
         }
 
-        public bool active
-        {
-            get => activeSelf;
-            set => activeSelf = value;
-        }
+        public bool active { get; set; } = true;
 
-        public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActiveRecursively(bool state)
         {
