@@ -8,13 +8,10 @@ public class RaceTests : Fresh
 {
     private static readonly string[] cars = { "PlayerCar", "buggyExample1", "buggyExample2", "buggyExample3", "buggyExample4", "buggyExample5" };
 
-    /// <summary>Starts a track as the menu leaves it (logged in, its flag selected), skips the intro and waits out the countdown.</summary>
+    /// <summary>Starts a track on its own, logged in, skips the intro and waits out the countdown.</summary>
     private void Race(string track, bool skip = true)
     {
         Authorizer.Login(null);
-        MenuGUI.indian_track_selected = track == "india";
-        MenuGUI.monaco_track_selected = track == "canada";
-        MenuGUI.australian_track_selected = track == "australia";
         host.Start("UltimateRace_" + track + "_track");
         if (skip)
         {
@@ -241,7 +238,7 @@ public class RaceTests : Fresh
     }
 
     [Fact]
-    public void G10_the_australia_track_is_wet_and_the_others_dry()
+    public void G10_the_australia_track_is_wet_and_the_others_dry_even_when_loaded_after_it()
     {
         Race("india", skip: false);
         Assert.Null(RenderSettings.skybox);
@@ -250,6 +247,9 @@ public class RaceTests : Fresh
         Assert.Equal("skybox_wet", RenderSettings.skybox.name);
         Assert.Equal(Color.grey, RenderSettings.fogColor);
         Assert.True(Host.Find("Wet_Light").active);
+        host.Do("load UltimateRace_india_track");
+        Assert.Null(RenderSettings.skybox);
+        Assert.Equal(default, RenderSettings.fogColor);
     }
 
     [Fact]

@@ -1,7 +1,7 @@
 /*
  * The player car's driving state that the race scripts read: its speed in km/h from the Rigidbody, its
- * rank from the laps of every car's Lap_count, the race number from the track picked in the menu, and
- * the background music and motor sound.
+ * rank from the laps of every car's Lap_count, the race number that its track scene sets, and the
+ * background music and motor sound.
  */
 using UnityEngine;
 
@@ -16,14 +16,6 @@ public class NewDriving : MonoBehaviour {
 	public AudioSource motorSound;
 
 	void Start () {
-		// MenuGUI's static flags outlast the menu, so the track picked there tells the race number.
-		if (MenuGUI.indian_track_selected)
-			Race_no = 1;
-		else if (MenuGUI.monaco_track_selected)
-			Race_no = 2;
-		else if (MenuGUI.australian_track_selected)
-			Race_no = 3;
-
 		if (MenuGUI.is_sound_on) {
 			BackGroundAudioSource.Play();
 			InitSound();

@@ -19,9 +19,9 @@ public static class Scenes
             menu.GetComponent<AudioSource>().loop = true;
             menu.AddComponent<MenuGUI>();
         });
-        Add("UltimateRace_india_track", () => Race("Race 1", false));
-        Add("UltimateRace_canada_track", () => Race("Race 2", false));
-        Add("UltimateRace_australia_track", () => Race("Race 3", true));
+        Add("UltimateRace_india_track", () => Race(1, false));
+        Add("UltimateRace_canada_track", () => Race(2, false));
+        Add("UltimateRace_australia_track", () => Race(3, true));
         Add("PlatformScene", () => Script<PlatformScene>("PlatformScene"));
         Add("AuthorizerScene", () => Script<AuthorizerScene>("AuthorizerScene"));
         Add("UserScene", () => Script<UserScene>("UserScene"));
@@ -75,7 +75,7 @@ public static class Scenes
 
     /// <summary>A track: the player car and five AI cars held until the countdown, the intro and main cameras,
     /// checkpoints, the HUD, the weather and the tyre-effect zones.</summary>
-    private static void Race(string raceNumber, bool wet)
+    private static void Race(int raceNumber, bool wet)
     {
         var checkpoints = Enumerable.Range(1, 5).Select(i => Obj("Lap_count_" + i, typeof(Collider))).ToArray();
         var mainCamera = Obj("Main Camera", typeof(Camera));
@@ -83,7 +83,7 @@ public static class Scenes
         mainCamera.active = false;
         var introCamera = Obj("Animation_Camera", typeof(Camera));
         var raceNumberText = Obj("race_no_text", typeof(GUIText));
-        raceNumberText.guiText.text = raceNumber;
+        raceNumberText.guiText.text = "Race " + raceNumber;
         foreach (var name in new[] { "TimeText", "LapText", "best_lap_text" })
             Obj(name, typeof(GUIText));
         var music = Obj("BackgroundMusic", typeof(AudioSource)).GetComponent<AudioSource>();
@@ -105,7 +105,9 @@ public static class Scenes
         var player = cars[0];
         player.tag = "Player";
         player.AddComponent<AudioSource>().clip = new AudioClip { name = "car_sfx" };
-        player.AddComponent<NewDriving>().BackGroundAudioSource = music;
+        var driving = player.AddComponent<NewDriving>();
+        driving.BackGroundAudioSource = music;
+        driving.Race_no = raceNumber;
         var pause = player.AddComponent<pauseMenu>();
         player.AddComponent<Leaderboard>();
         pause.player_car = player;

@@ -53,17 +53,18 @@ namespace UnityEngine
             Time.time = 0;
             Time.timeScale = 1;
             AudioListener.pause = false;
-            RenderSettings.skybox = null;
-            RenderSettings.fogColor = default;
         }
 
-        /// <summary>Switches to a scene at once: objects not kept are destroyed, the scene is built, Awake runs.</summary>
+        /// <summary>Switches to a scene at once: objects not kept are destroyed, the scene is built with its own
+        /// render settings (the defaults, as no scene sets any), Awake runs.</summary>
         public static void LoadScene(string name)
         {
             foreach (var o in objects.Where(o => !o.kept).ToList())
                 Destroy(o);
             int first = objects.Count;
             scene = name;
+            RenderSettings.skybox = null;
+            RenderSettings.fogColor = default;
             building = true;
             scenes[name]();
             building = false;
