@@ -27,8 +27,9 @@ public class NewDriving : MonoBehaviour {
 
 		// One more than the number of cars that have run more laps than the player.
 		int rank = 1;
+		int laps = GetComponent<Lap_count>().lap_count;
 		foreach (Lap_count car in FindObjectsOfType<Lap_count>())
-			if (car.lap_count > GetComponent<Lap_count>().lap_count)
+			if (car.lap_count > laps)
 				rank++;
 		my_rank = "" + rank;
 	}
