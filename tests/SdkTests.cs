@@ -195,7 +195,7 @@ public class SdkTests : Fresh
     public void Signed_requests_send_get_parameters_in_the_url_and_post_ones_as_name_values()
     {
         var results = new List<string>();
-        var parameters = new Dictionary<string, string> { ["startIndex"] = "2", ["count"] = "2", ["fields"] = "nickname" };
+        var parameters = new Dictionary<string, string> { ["note"] = "R&D #1", ["startIndex"] = "2", ["count"] = "2", ["fields"] = "nickname" };
         foreach (var method in new[] { "GET", "post" })
             Platform.SignRequest("http://platform.example/api/rest/people/20000001/@friends", method, parameters,
                 (code, headers, body) => results.Add(code + " " + body), (code, headers, body) => results.Add("failed " + code));

@@ -55,12 +55,16 @@ namespace Jalsato {
 		public static void LoadFriends (int startIndex, int pageSize, Action<string[]> onSuccess, Action<string> onFailure)
 		{
 			if (startIndex <= 0) {
-				onFailure ("Invalid argument: startIndex must be larger than 0");
+				if (onFailure != null) {
+					onFailure ("Invalid argument: startIndex must be larger than 0");
+				}
 				return;
 			}
 			
 			if (pageSize <= 0) {
-				onFailure ("Invalid argument: pageSize must be larger than 0");
+				if (onFailure != null) {
+					onFailure ("Invalid argument: pageSize must be larger than 0");
+				}
 				return;
 			}
 

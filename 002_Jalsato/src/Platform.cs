@@ -128,11 +128,11 @@ namespace Jalsato
                             int i = 0;
                             var nameValuePairs = new string[param.Count];
                             foreach (string key in param.Keys) {
-                                nameValuePairs[i] = key + "=" + param[key];
+                                nameValuePairs[i] = Uri.EscapeDataString(key) + "=" + Uri.EscapeDataString(param[key]);
                                 ++i;
                             }
 
-                            url += Uri.EscapeUriString("?" + string.Join("&", nameValuePairs));
+                            url += "?" + string.Join("&", nameValuePairs);
                         }
                     } else {
                         // POSTの場合、パラメータはnameValuesに登録する。
@@ -205,10 +205,13 @@ namespace Jalsato
         public static string GetRequestAttribute()
         {
             string platformArgsJson = null;
-            using (var jc = new AndroidJavaClass("net.jalsato.asdk.unity.JalsatoPlatformPlugin"))
-            using (var idpjo = jc.CallStatic<AndroidJavaObject>("getInstance"))
+            if (Application.platform == RuntimePlatform.Android)
             {
-                platformArgsJson = idpjo.Call<string>("getPlatformArgs");
+                using (var jc = new AndroidJavaClass("net.jalsato.asdk.unity.JalsatoPlatformPlugin"))
+                using (var idpjo = jc.CallStatic<AndroidJavaObject>("getInstance"))
+                {
+                    platformArgsJson = idpjo.Call<string>("getPlatformArgs");
+                }
             }
 
             var args = MiniJSON.JsonDecode(platformArgsJson) as Hashtable;

@@ -44,7 +44,7 @@ namespace net.jalsato.asdk.unity
             var uri = new Uri(url);
             var parameters = method.ToUpper() == "GET"
                 ? uri.Query.TrimStart('?').Split('&', StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split('=', 2))
-                    .ToDictionary(p => p[0], p => Uri.UnescapeDataString(p.Length > 1 ? p[1] : ""))
+                    .ToDictionary(p => Uri.UnescapeDataString(p[0]), p => Uri.UnescapeDataString(p.Length > 1 ? p[1] : ""))
                 : JsonNode.Parse(nameValuesJson).AsObject().ToDictionary(p => p.Key, p => (string)p.Value);
             var path = Regex.Match(uri.AbsolutePath, "^/api/rest/people/([^/]+)/@friends$");
             int code = 404;
