@@ -8,10 +8,11 @@ public class RaceTests : Fresh
 {
     private static readonly string[] cars = { "PlayerCar", "buggyExample1", "buggyExample2", "buggyExample3", "buggyExample4", "buggyExample5" };
 
-    /// <summary>Starts a track on its own, logged in, skips the intro and waits out the countdown.</summary>
-    private void Race(string track, bool skip = true)
+    /// <summary>Starts a track on its own, logged in unless asked not to, skips the intro and waits out the countdown.</summary>
+    private void Race(string track, bool skip = true, bool login = true)
     {
-        Authorizer.Login(null);
+        if (login)
+            Authorizer.Login(null);
         host.Start("UltimateRace_" + track + "_track");
         if (skip)
         {
@@ -26,14 +27,16 @@ public class RaceTests : Fresh
             host.Do("enter " + car + " Lap_count_" + checkpoint);
     }
 
-    private void Win(string track, int kmh)
+    private void Win(string track, int kmh, bool login = true)
     {
-        Race(track);
+        Race(track, login: login);
         host.Do("speed PlayerCar " + kmh);
         for (int lap = 0; lap < 5; lap++)
             Lap("PlayerCar");
         host.Do("frame 70");
     }
+
+    private static string[] Posted => Player.log.Where(line => line.StartsWith("log: Score Posted")).ToArray();
 
     private static string Active => string.Join(",", Enumerable.Range(1, 4).Where(i => Host.Find("countdown_" + i).active));
 
@@ -188,7 +191,8 @@ public class RaceTests : Fresh
         Assert.Equal(new[] { "tex_gameOver", "continue_btn", "replay_btn", "11000", "score_texture", "leader_btn" }, Controls);
         Assert.Equal(0f, Time.timeScale);
 
-        host.Do("frame");
+        host.Do("frame 5");
+        Assert.Equal(new[] { "log: Score Posted 11000 Status SendScore = True" }, Posted);
         IScore[] top = null;
         Jalsato.Leaderboard.LoadScores("10001499", UserScope.Global, TimeScope.AllTime, 1, 5, scores => top = scores);
         Assert.Equal("drift_queen:31250 pit_stop:24800 slipstream:20130 green_flag:12600 asphalt_ace:11000", string.Join(" ", top.Select(s => s.userID + ":" + s.value)));
@@ -199,6 +203,15 @@ public class RaceTests : Fresh
         Assert.Equal("UltimateRace_canada_track", Player.scene);
         Assert.True(MenuGUI.win_race1 && MenuGUI.is_sunnyEnrnmnt_unlocked && MenuGUI.monaco_track_selected && !MenuGUI.indian_track_selected);
         Assert.Equal(2, Script<NewDriving>("PlayerCar").Race_no);
+    }
+
+    [Fact]
+    public void A_race_started_without_login_logs_in_at_game_over_once_and_then_sends_the_score()
+    {
+        Win("india", 100, login: false);
+        host.Do("frame 5");
+        Assert.Single(Player.log, line => line == "log: Jalsato.Authorizer#Login");
+        Assert.Equal(new[] { "log: Score Posted 11000 Status SendScore = True" }, Posted);
     }
 
     [Fact]

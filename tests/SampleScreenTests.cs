@@ -132,13 +132,13 @@ public class SampleScreenTests : Fresh
     }
 
     [Fact]
-    public void Leaderboard_buttons_used_before_loading_the_boards_log_the_exception_and_the_screen_goes_on()
+    public void Leaderboard_buttons_used_before_loading_the_boards_do_nothing_and_the_screen_goes_on()
     {
         host.Start("MainScene");
         host.Do("click Leaderboard");
         host.Do("click Load Icon");
         host.Do("click Delete My Score");
-        Assert.Equal(2, Player.log.FindAll(l => l.StartsWith("error: NullReferenceException") && l.EndsWith("(LeaderboardScene.OnGUI)")).Count);
+        Assert.DoesNotContain(Player.log, l => l.StartsWith("error:"));
         Assert.Contains("Back", Controls);
         Assert.Equal("ReportScore(point) = True", Click("Report Score(point:100):10001499"));
     }

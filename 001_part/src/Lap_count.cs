@@ -119,7 +119,7 @@ public class Lap_count : MonoBehaviour {
 			lap_count++;
 			go_once = 0;
 
-			if(Avg_speed_count_for_once == 0){
+			if(Avg_speed_count_for_once == 0 && average_count > 0){
 				bonus = (int)(Average_speed / average_count)* 10;
 				Avg_speed_count_for_once = 1;
 			}

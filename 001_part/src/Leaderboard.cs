@@ -30,8 +30,8 @@ public class Leaderboard : MonoBehaviour
 		Jalsato.Score score = new Jalsato.Score(CONSTANTS.LEADER_BOARD_ID_NUMERICAL_VALUE, Lscore);
 		score.ReportScore(delegate (bool success) {
 		_result = "SendScore = " + success;
-		});
 		Debug.Log("Score Posted "+Lscore+" Status "+ _result);
+		});
 		}
 
     public void ShowLeaderboardScore()
@@ -44,6 +44,7 @@ public class Leaderboard : MonoBehaviour
                                 1, 5, 
                                 delegate (IScore[] scores) {
                                 _result = "Counts: " + scores.Length;
+                                fetchedScore.Clear();
                                     foreach( IScore score in scores ){
                                     fetchedScore.Add(score.formattedValue);
                                     }

@@ -42,7 +42,7 @@ public class LeaderboardScene: MonoBehaviour {
             );
         }
         x0 += width + gap;
-        if (GUI.Button(new Rect(x0, y, width, height), "Load Icon")) {
+        if (GUI.Button(new Rect(x0, y, width, height), "Load Icon") && _lb != null) {
             _lb.LoadIcon( delegate (bool success) {
                 _result = "LoadIcon = " + success;
             });
@@ -178,7 +178,7 @@ public class LeaderboardScene: MonoBehaviour {
         }
         x0 = x;
         y += height + gap;
-        if (GUI.Button(new Rect(x0, y, width, height), "Delete My Score")) {
+        if (GUI.Button(new Rect(x0, y, width, height), "Delete My Score") && _lb != null) {
             _result = string.Empty;
             _lb.DeleteScore( delegate (bool success) {
                 _result = "DeleteScore: " + success;

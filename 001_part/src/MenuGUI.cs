@@ -182,7 +182,7 @@ public class MenuGUI : MonoBehaviour {
         // in the inspector.
         if (is_testing)
         {
-            if (GUI.Button(ScaleRect.scaledRect(sw * 23.44f, sh * 40.78f, 27.08333f, 9.375f), string.Empty, Inditrack)) Application.LoadLevel("UltimateRace_india_track");
+            if (GUI.Button(ScaleRect.scaledRect(sw * 23.44f, sh * 40.78f, sw * 27.08333f, sh * 9.375f), string.Empty, Inditrack)) Application.LoadLevel("UltimateRace_india_track");
             if (GUI.Button(ScaleRect.scaledRect(sw * 43.44f, sh * 40.78f, 260, 60), string.Empty, aussietrack)) Application.LoadLevel("UltimateRace_australia_track");
             if (GUI.Button(ScaleRect.scaledRect(sw * 63.44f, sh * 40.78f, 260, 60), string.Empty, candtrack)) Application.LoadLevel("UltimateRace_canada_track");
         }

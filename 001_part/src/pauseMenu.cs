@@ -451,7 +451,7 @@ public class pauseMenu : MonoBehaviour{
             {
 				if(Time.timeScale == 0)
 				{
-					Time.timeScale = 1.0f;
+					Time.timeScale = 0.0f;
 					if (is_paused == false)
 					{
 						is_paused = true;
@@ -546,6 +546,9 @@ public class pauseMenu : MonoBehaviour{
 			if(go_once <70){
             if (g_over_var == 70)
             {
+               GameOverMenu();
+				if(go_once == 0){
+				go_once = 1;
 				if(ld.authorized){
 				 ld.SendScore((int)total_score);
 				}
@@ -555,16 +558,17 @@ public class pauseMenu : MonoBehaviour{
 					Authorizer.Login(
 						(User user) => {
 							Debug.Log (user.ToString());
-						}
-						);
 						
+						ld.authorized = Authorizer.IsAuthorized();
 						if(ld.authorized)
 						{
 						ld.SendScore((int)total_score);
 						}
+						}
+						);
 					}
 				}
-               GameOverMenu();
+				}
                 Time.timeScale = 0.0f;
             }
             else
