@@ -134,13 +134,17 @@ namespace Jalsato {
 		{
 			if (startIndex <= 0) {
 				GLog.e ("Invalid argument: startIndex must be larger than 0");
-				onComplete (null);
+				if (onComplete != null) {
+					onComplete (null);
+				}
 				return;
 			}
 			
 			if (count <= 0) {
 				GLog.e ("Invalid argument: count must be larger than 0");
-				onComplete (null);
+				if (onComplete != null) {
+					onComplete (null);
+				}
 				return;
 			}
 
