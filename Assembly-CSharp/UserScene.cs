@@ -21,10 +21,6 @@ public class UserScene : MonoBehaviour
 	/// </summary>
 	private int _selected;
 
-	public UserScene()
-	{
-	}
-
 	private void Start()
 	{
 		this._result = string.Empty;
@@ -41,22 +37,22 @@ public class UserScene : MonoBehaviour
 		// Layout values: left margin 50, current y 50, gap 10, row height 75. Each column is half
 		// of what is left once both margins and one gap are taken off the screen width; on an
 		// 800-pixel screen that gives (800 − 100 − 10) / 2 = 345.
-		float single = 50f;
-		float single1 = single;
-		float single2 = 50f;
-		float single3 = 10f;
-		float single4 = 75f;
-		float width = ((float)Screen.width - single * 2f - single3) / 2f;
-		if (GUI.Button(new Rect(single1, single2, width, single4), "Back"))
+		float x = 50f;
+		float x0 = x;
+		float y = 50f;
+		float gap = 10f;
+		float height = 75f;
+		float width = (Screen.width - x * 2f - gap) / 2f;
+		if (GUI.Button(new Rect(x0, y, width, height), "Back"))
 		{
 			Application.LoadLevel("MainScene");
 		}
-		single2 = single2 + (single4 + single3 * 2f);
+		y += height + gap * 2f;
 		// Four labels in two columns make the grid two rows tall, but y only moves down one row
 		// plus a gap afterwards.
-		this._selected = GUI.SelectionGrid(new Rect(single1, single2, width * 2f, single4), this._selected, new string[] { "SMALL", "STANDARD", "LARGE", "HUGE" }, 2);
-		single2 = single2 + (single4 + single3);
-		if (GUI.Button(new Rect(single1, single2, width, single4), "Load Image(by ID, size)"))
+		this._selected = GUI.SelectionGrid(new Rect(x0, y, width * 2f, height), this._selected, new string[] { "SMALL", "STANDARD", "LARGE", "HUGE" }, 2);
+		y += height + gap;
+		if (GUI.Button(new Rect(x0, y, width, height), "Load Image(by ID, size)"))
 		{
 			this._image = null;
 			// The grid index is cast straight to User.ImageSize, so the order of the labels must
@@ -64,81 +60,67 @@ public class UserScene : MonoBehaviour
 			User.ImageSize imageSize = (User.ImageSize)this._selected;
 			User.LoadThumbnail(CONSTANTS.USER_ID, imageSize, (Texture2D image) => this._image = image, (string err) => this._result = err);
 		}
-		single2 = single2 + (single4 + single3 * 2f);
-		if (GUI.Button(new Rect(single1, single2, width, single4), "Load user(by ID)"))
+		y += height + gap * 2f;
+		if (GUI.Button(new Rect(x0, y, width, height), "Load user(by ID)"))
 		{
 			this._result = string.Empty;
 			// Joins every profile field into one line per field for the result box; userGrade, age
 			// and hasThisApplication are turned into strings first.
 			User.LoadUser(CONSTANTS.USER_ID, (User guser) => {
-				string nickname = guser.nickname;
-				string str1 = guser.displayName;
-				int num = guser.userGrade;
-				string str2 = num.ToString();
-				string region = guser.region;
-				string subRegion = guser.subRegion;
-				string language = guser.language;
-				string timeZone = guser.timeZone;
-				string aboutMe = guser.aboutMe;
-				string birthday = guser.birthday;
-				string profileUrl = guser.profileUrl;
-				string gender = guser.gender;
-				int age = guser.age;
-				string bloodType = guser.bloodType;
-				bool flag = guser.hasThisApplication;
-				string userHash = guser.userHash;
-				string str3 = guser.userType.ToString();
-				this._result = string.Concat(new string[] { "Nickname: ", nickname, "\nDisplayName: ", str1, "\nUserGrade: ", str2, "\nRegion: ", region, "\nSubRegion: ", subRegion, "\nLanguage: ", language, "\nTimerZone: ", timeZone, "\nAbout Me: ", aboutMe, "\nBirthday: ", birthday, "\nProfile Url: ", profileUrl, "\nGender: ", gender, "\nAge: ", age.ToString(), "\nBlood Type: ", bloodType, "\nHas this Appliaction: ", flag.ToString(), "\nUser Hash: ", userHash, "\nUser Type: ", str3 });
+				this._result = "Nickname: " + guser.nickname + "\nDisplayName: " + guser.displayName + "\nUserGrade: " + guser.userGrade
+					+ "\nRegion: " + guser.region + "\nSubRegion: " + guser.subRegion + "\nLanguage: " + guser.language
+					+ "\nTimerZone: " + guser.timeZone + "\nAbout Me: " + guser.aboutMe + "\nBirthday: " + guser.birthday
+					+ "\nProfile Url: " + guser.profileUrl + "\nGender: " + guser.gender + "\nAge: " + guser.age
+					+ "\nBlood Type: " + guser.bloodType + "\nHas this Appliaction: " + guser.hasThisApplication
+					+ "\nUser Hash: " + guser.userHash + "\nUser Type: " + guser.userType;
 			}, (string error) => this._result = error);
 		}
 		// Second column: x moves one column width plus the gap to the right, e.g. 50 + 345 + 10 =
 		// 405.
-		single1 = single1 + (width + single3);
-		if (GUI.Button(new Rect(single1, single2, width, single4), "LoadImage(by User)"))
+		x0 += width + gap;
+		if (GUI.Button(new Rect(x0, y, width, height), "LoadImage(by User)"))
 		{
 			this._image = null;
-			User.ImageSize imageSize1 = (User.ImageSize)this._selected;
-			Debug.Log(string.Concat("ImageSize : ", imageSize1));
+			User.ImageSize imageSize = (User.ImageSize)this._selected;
+			Debug.Log("ImageSize : " + imageSize);
 			// Loads the thumbnail through the local user object rather than by CONSTANTS.USER_ID.
 			User localUser = Platform.GetLocalUser();
-			localUser.LoadThumbnail(imageSize1, (Texture2D img) => this._image = img, (string error) => this._result = error);
+			localUser.LoadThumbnail(imageSize, (Texture2D img) => this._image = img, (string error) => this._result = error);
 		}
-		single1 = single;
-		single2 = single2 + (single4 + single3);
-		if (GUI.Button(new Rect(single1, single2, width, single4), "Load Friends (by ID)"))
+		x0 = x;
+		y += height + gap;
+		if (GUI.Button(new Rect(x0, y, width, height), "Load Friends (by ID)"))
 		{
 			this._result = string.Empty;
 			// The success callback shows only how many users came back.
-			User.LoadFriends(CONSTANTS.USER_ID, 1, 65535, (User[] users) => {
-				int length = (int)users.Length;
-				this._result = string.Concat("Friends Num = ", length.ToString());
+			User.LoadFriends(CONSTANTS.USER_ID, 1, User.MaxFriendCount, (User[] users) => {
+				this._result = "Friends Num = " + users.Length;
 			}, (string err) => {
-				Debug.Log(string.Concat("Error: ", err));
+				Debug.Log("Error: " + err);
 				this._result = err;
 			});
 		}
-		single1 = single1 + (width + single3);
-		if (GUI.Button(new Rect(single1, single2, width, single4), "Load Friends (by User)"))
+		x0 += width + gap;
+		if (GUI.Button(new Rect(x0, y, width, height), "Load Friends (by User)"))
 		{
 			this._result = string.Empty;
-			User localUser1 = Platform.GetLocalUser();
-			// The callback ignores its success flag and reads the count from localUser1.friends
+			User localUser = Platform.GetLocalUser();
+			// The callback ignores its success flag and reads the count from localUser.friends
 			// once loading ends.
-			localUser1.LoadFriends((bool success) => {
-				int length = (int)localUser1.friends.Length;
-				this._result = string.Concat("Friend Num: ", length.ToString());
+			localUser.LoadFriends((bool success) => {
+				this._result = "Friend Num: " + localUser.friends.Length;
 			});
 		}
-		single1 = single;
-		single2 = single2 + (single4 + single3);
-		if (GUI.Button(new Rect(single1, single2, width, single4), "Load IgnoredUserIds(by ID)"))
+		x0 = x;
+		y += height + gap;
+		if (GUI.Button(new Rect(x0, y, width, height), "Load IgnoredUserIds(by ID)"))
 		{
 			this._result = string.Empty;
 			// The ignored IDs are shown joined by commas.
 			User.LoadIgnoredUserIds(CONSTANTS.USER_ID, (string[] ignoredUserIds) => this._result = string.Join(", ", ignoredUserIds), (string error) => this._result = error);
 		}
-		single1 = single1 + (width + single3);
-		if (GUI.Button(new Rect(single1, single2, width, single4), "Is IgnoringUser?(by ID)"))
+		x0 += width + gap;
+		if (GUI.Button(new Rect(x0, y, width, height), "Is IgnoringUser?(by ID)"))
 		{
 			this._result = string.Empty;
 			User.IsIgnoringUser(CONSTANTS.USER_ID, CONSTANTS.IGNORING_ID, (bool isIgnoring) => {
@@ -152,11 +134,11 @@ public class UserScene : MonoBehaviour
 				}
 			}, (string error) => this._result = error);
 		}
-		single1 = single;
-		single2 = single2 + (single4 + single3);
+		x0 = x;
+		y += height + gap;
 		// The result box is three rows tall, and the image box sits one gap below it.
-		GUI.Box(new Rect(single1, single2, width * 2f, single4 * 3f), this._result);
-		single2 = single2 + (single4 * 3f + single3);
-		GUI.Box(new Rect(single1, single2, width * 2f, single4), this._image);
+		GUI.Box(new Rect(x0, y, width * 2f, height * 3f), this._result);
+		y += height * 3f + gap;
+		GUI.Box(new Rect(x0, y, width * 2f, height), this._image);
 	}
 }
