@@ -28,10 +28,6 @@ public class In_game_track_sel : MonoBehaviour
 
 	public bool switch_environment;
 
-	public In_game_track_sel()
-	{
-	}
-
 	private void Start()
 	{
 		if (this.switch_environment)

@@ -67,20 +67,16 @@ public class Start_light : MonoBehaviour
 
 	public AudioSource sound_at_countdn_final_AudioSource;
 
-	public Start_light()
-	{
-	}
-
 	private void Start()
 	{
 		this.playStart = false;
 		// Two separate sources are added so the regular tick and the final tick each keep their
 		// own clip.
-		this.sound_at_countdn_AudioSource = (this.gameObject.AddComponent("AudioSource") as AudioSource);
+		this.sound_at_countdn_AudioSource = this.gameObject.AddComponent("AudioSource") as AudioSource;
 		this.sound_at_countdn_AudioSource.clip = this.sound_at_countdn;
 		this.sound_at_countdn_AudioSource.loop = false;
 		this.sound_at_countdn_AudioSource.volume = 1.1f;
-		this.sound_at_countdn_final_AudioSource = (this.gameObject.AddComponent("AudioSource") as AudioSource);
+		this.sound_at_countdn_final_AudioSource = this.gameObject.AddComponent("AudioSource") as AudioSource;
 		this.sound_at_countdn_final_AudioSource.clip = this.sound_at_countdn_final;
 		this.sound_at_countdn_final_AudioSource.loop = false;
 		this.sound_at_countdn_final_AudioSource.volume = 1.1f;

@@ -6,10 +6,6 @@ using UnityEngine;
 
 public class StringUtility
 {
-	public StringUtility()
-	{
-	}
-
 	public static string formatJSON(string src)
 	{
 		src = src.Replace("{", "\n{\n");

@@ -7,10 +7,6 @@ public class Waypointtrigger : MonoBehaviour
 {
 	public GameObject player;
 
-	public Waypointtrigger()
-	{
-	}
-
 	private void OnTriggerEnter(Collider other)
 	{
 		if (other.gameObject.tag == "Player")

@@ -23,10 +23,6 @@ public class animation_support_script : MonoBehaviour
 
 	private bool skipped = false;
 
-	public animation_support_script()
-	{
-	}
-
 	private void anim_complete()
 	{
 		this.start_animation_complete = true;
@@ -49,7 +45,7 @@ public class animation_support_script : MonoBehaviour
 
 	private void Start()
 	{
-		this.sw = (float)Screen.width / 100f;
-		this.sh = (float)Screen.height / 100f;
+		this.sw = Screen.width / 100f;
+		this.sh = Screen.height / 100f;
 	}
 }
