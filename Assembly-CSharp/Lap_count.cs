@@ -5,7 +5,7 @@ public class Lap_count : MonoBehaviour {
 	public GameObject Lap_count_1, Lap_count_2, Lap_count_3, Lap_count_4, Lap_count_5;
 	private bool	  is_lap_1_true = false,     is_lap_2_true = false,     is_lap_3_true = false, is_lap_4_true = false, is_lap_5_true = false;
 	public  int 	  lap_count, Total_lap;
-	int[] coounter;
+	int[] counter;
 	float startTime;
 	public float 	  ellapsedTime, ellapsedTime_to_show;
 	public GameObject Main_cam; 
@@ -81,7 +81,7 @@ public class Lap_count : MonoBehaviour {
 		is_lap_3_true = false;
 		is_lap_4_true = false;
 		is_lap_5_true = false;
-		coounter = new int[5];		// counter to use folp indicator
+		counter = new int[5];		// counter to use folp indicator
 		final_lap_counter = 0;
 		
 	}
@@ -137,11 +137,11 @@ public class Lap_count : MonoBehaviour {
 		if ( ("PlayerCar") == this.gameObject.name ) {
 			
 			playercount = lap_count;
-			int a = (int)(ellapsedTime_to_show*100);
+			int time_in_hundredths = (int)(ellapsedTime_to_show*100);
 			
-			minutes = (a/6000);
-			seconds = ((a%6000)/100);
-			hundredths = (a % 100);
+			minutes = (time_in_hundredths/6000);
+			seconds = ((time_in_hundredths%6000)/100);
+			hundredths = (time_in_hundredths % 100);
 			
 			timeText.guiText.text = "" + minutes + ":" + (seconds) + ":" + hundredths;
 			
@@ -169,10 +169,10 @@ public class Lap_count : MonoBehaviour {
 				go_once = 1;
 			}
 
-			coounter[0] = 1;
+			counter[0] = 1;
 		}
 		
-		if (other.gameObject == Lap_count_2 && coounter[0] == 1) {
+		if (other.gameObject == Lap_count_2 && counter[0] == 1) {
 			is_lap_2_true = true;
 			Avg_speed_count_for_once = 0;
 
@@ -182,11 +182,11 @@ public class Lap_count : MonoBehaviour {
 				go_once = 2;
 			}
 
-			coounter[1] = 1;
+			counter[1] = 1;
 			
 		}
 		
-		if (other.gameObject == Lap_count_3 && coounter[1] == 1) {
+		if (other.gameObject == Lap_count_3 && counter[1] == 1) {
 			is_lap_3_true = true;
 
 			if ((this.gameObject.name == "PlayerCar") && (go_once == 2 )) {
@@ -195,10 +195,10 @@ public class Lap_count : MonoBehaviour {
 				go_once = 3;
 			}
 
-			coounter[2] = 1;
+			counter[2] = 1;
 		}
 		
-		if (other.gameObject == Lap_count_4 && coounter[0] == 1 && coounter[1] == 1 && coounter[2] == 1) {
+		if (other.gameObject == Lap_count_4 && counter[0] == 1 && counter[1] == 1 && counter[2] == 1) {
 			is_lap_4_true = true;
 
 			if ((this.gameObject.name == "PlayerCar") && (go_once == 3 )) {
@@ -207,10 +207,10 @@ public class Lap_count : MonoBehaviour {
 				go_once = 4;
 			}
 
-			coounter[3] = 1;
+			counter[3] = 1;
 		}
 		
-		if (other.gameObject == Lap_count_5 && coounter[0] == 1 && coounter[1] == 1 && coounter[2] == 1 && coounter[3] == 1) {
+		if (other.gameObject == Lap_count_5 && counter[0] == 1 && counter[1] == 1 && counter[2] == 1 && counter[3] == 1) {
 			is_lap_5_true = true;
 
 			if ((this.gameObject.name == "PlayerCar") && (go_once == 4 )) {
@@ -231,11 +231,11 @@ public class Lap_count : MonoBehaviour {
 		is_lap_4_true = false;
 		is_lap_5_true = false;	
 		
-		coounter[0] = 0;
-		coounter[1] = 0;
-		coounter[2] = 0;
-		coounter[3] = 0;
-		coounter[4] = 0;
+		counter[0] = 0;
+		counter[1] = 0;
+		counter[2] = 0;
+		counter[3] = 0;
+		counter[4] = 0;
 		
 	}
 

@@ -89,7 +89,7 @@ public class MenuGUI : MonoBehaviour {
 	/// can still be read after the menu object is destroyed.
 	/// </summary>
 	public static bool indian_track_selected = false;
-	public static bool monaco_track_selected = false;
+	public static bool canada_track_selected = false;
 	public static bool australian_track_selected = false;
 	/// <summary>
 	/// win_race1 and win_race2 unlock the second and third track buttons in TrackGUI. They default
@@ -116,9 +116,9 @@ public class MenuGUI : MonoBehaviour {
    /// These unlock the sunny, rainy and snow tiles on the weather screen. They default to false and
    /// are only read in this class.
    /// </summary>
-   public static bool is_sunnyEnrnmnt_unlocked;
-   public static bool is_rainyEnrnmnt_unlocked;
-   public static bool is_snowEnrnmnt_unlocked;
+   public static bool is_sunnyEnvironment_unlocked;
+   public static bool is_rainyEnvironment_unlocked;
+   public static bool is_snowEnvironment_unlocked;
    public Texture2D chg_race_text;
 
     void Start(){
@@ -268,19 +268,19 @@ public class MenuGUI : MonoBehaviour {
         {
             indian_track_selected = true;
             australian_track_selected = false;
-            monaco_track_selected = false;
+            canada_track_selected = false;
             Application.LoadLevel("UltimateRace_india_track");
         }
 
         // The second slot needs win_race1. While it is locked, monaco_track_locked is drawn and a
         // click does nothing. When it is open, the click loads the canada scene and selects
-        // monaco_track_selected.
+        // canada_track_selected.
         if (win_race1)
         {
 			if (GUI.Button(ScaleRect.scaledRect(sw * 73.4375f, sh * 73.7813f, sw * 27.08333f, sh * 9.375f), string.Empty, monaco_track))
 	            {   
                     Application.LoadLevel("UltimateRace_canada_track");
-                    monaco_track_selected = true;
+                    canada_track_selected = true;
                     indian_track_selected = false;
                     australian_track_selected = false;
 	            }
@@ -298,7 +298,7 @@ public class MenuGUI : MonoBehaviour {
 			{
                 australian_track_selected = true;
                 indian_track_selected = false;
-                monaco_track_selected = false;
+                canada_track_selected = false;
                  Application.LoadLevel("UltimateRace_australia_track");
             }
 			 
@@ -324,12 +324,12 @@ public class MenuGUI : MonoBehaviour {
         // The tiles run left to right as sunny, snow and rainy, each 25.5% of the width, at 10.4%,
         // 36.5% and 62.25%. On a 960 px screen that is x = 100, 350 and about 598 px, each about
         // 245 px wide.
-        if (is_sunnyEnrnmnt_unlocked){
+        if (is_sunnyEnvironment_unlocked){
 			if (GUI.Button(ScaleRect.scaledRect(sw * 10.4167f, sh * 31.25f, sw * 25.5208f, sh * 22.0313f), string.Empty, sunny_day_unlocked))
 			{
                 indian_track_selected = true;
                 australian_track_selected = false;
-                monaco_track_selected = false;	
+                canada_track_selected = false;	
 				Application.LoadLevel("UltimateRace_india_track");
 			}
 		}
@@ -344,11 +344,11 @@ public class MenuGUI : MonoBehaviour {
 
 
 			}
-        if (is_snowEnrnmnt_unlocked){
+        if (is_snowEnvironment_unlocked){
 			if (GUI.Button(ScaleRect.scaledRect(sw * 36.4583f, sh * 31.25f, sw * 25.5208f, sh * 22.0313f), string.Empty, snow_day_unlocked))
 			{
-                // The snow tile selects monaco_track_selected and loads the canada scene.
-                monaco_track_selected = true;
+                // The snow tile selects canada_track_selected and loads the canada scene.
+                canada_track_selected = true;
                 indian_track_selected = false;
                 australian_track_selected = false;	
 				Application.LoadLevel("UltimateRace_canada_track");
@@ -361,13 +361,13 @@ public class MenuGUI : MonoBehaviour {
                         Application.LoadLevel("UltimateRace_canada_track");
                 }
 
-        if (is_rainyEnrnmnt_unlocked) {
+        if (is_rainyEnvironment_unlocked) {
 			if (GUI.Button(ScaleRect.scaledRect(sw * 62.25f, sh * 31.25f, sw * 25.5208f, sh * 22.0313f), string.Empty, rainy_day_unlocked))
 			{
                 // The rainy tile selects australian_track_selected and loads the australia scene.
                 australian_track_selected = true;	
                 indian_track_selected = false;
-                monaco_track_selected = false;
+                canada_track_selected = false;
 				Application.LoadLevel("UltimateRace_australia_track");
 			}
 		}

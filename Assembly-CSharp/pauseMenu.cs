@@ -194,9 +194,9 @@ public class pauseMenu : MonoBehaviour{
             if (GUI.Button( ScaleRect.scaledRect(sw*73.44f, sh*73.78f, sw*27.08333f, sh*9.375f), "", continue_btn)){
 				
 					MenuGUI.win_race1 = true;
-					MenuGUI.is_sunnyEnrnmnt_unlocked = true;
+					MenuGUI.is_sunnyEnvironment_unlocked = true;
 					Application.LoadLevel("UltimateRace_canada_track");
-					MenuGUI.monaco_track_selected = true;
+					MenuGUI.canada_track_selected = true;
 					MenuGUI.indian_track_selected = false;
 					MenuGUI.australian_track_selected = false;
 			}
@@ -205,7 +205,7 @@ public class pauseMenu : MonoBehaviour{
 				
 					Application.LoadLevel("UltimateRace_india_track");
 					MenuGUI.win_race1 = true;
-					MenuGUI.is_sunnyEnrnmnt_unlocked = true;
+					MenuGUI.is_sunnyEnvironment_unlocked = true;
 			 }
             
         }
@@ -219,9 +219,9 @@ public class pauseMenu : MonoBehaviour{
 			if (GUI.Button( ScaleRect.scaledRect(sw*73.44f, sh*73.78f, sw*21.88f, sh*7.8f), "", continue_btn)){
 				
 					MenuGUI.win_race2 = true;
-					MenuGUI.is_snowEnrnmnt_unlocked = true;
+					MenuGUI.is_snowEnvironment_unlocked = true;
 					Application.LoadLevel("UltimateRace_australia_track");
-					MenuGUI.monaco_track_selected = false;
+					MenuGUI.canada_track_selected = false;
 					MenuGUI.indian_track_selected = false;
 					MenuGUI.australian_track_selected = true;
 			}
@@ -229,7 +229,7 @@ public class pauseMenu : MonoBehaviour{
 			if (GUI.Button( ScaleRect.scaledRect(sw*73.44f, sh*84.97f, sw*21.88f, sh*7.8f), "", replay_btn)){
 				
 					MenuGUI.win_race2 = true;
-					MenuGUI.is_snowEnrnmnt_unlocked=true;
+					MenuGUI.is_snowEnvironment_unlocked=true;
 					Application.LoadLevel("UltimateRace_canada_track");
 
 			}
@@ -240,7 +240,7 @@ public class pauseMenu : MonoBehaviour{
         {
             // game won
             MenuGUI.win_race3 = true;
-            MenuGUI.is_rainyEnrnmnt_unlocked = true;
+            MenuGUI.is_rainyEnvironment_unlocked = true;
             total_score = (30000) + (GetComponent<Lap_count>().bonus);
 			
 			if (GUI.Button( ScaleRect.scaledRect(sw*73.44f, sh*73.78f, sw*21.88f, sh*7.8f), "", continue_btn)){
@@ -248,7 +248,7 @@ public class pauseMenu : MonoBehaviour{
 			}
 			if (GUI.Button( ScaleRect.scaledRect(sw*73.44f, sh*84.97f, sw*21.88f, sh*7.8f), "", replay_btn)){
 			    MenuGUI.win_race3 = true;
-			    MenuGUI.is_rainyEnrnmnt_unlocked = true;
+			    MenuGUI.is_rainyEnvironment_unlocked = true;
 				Application.LoadLevel("UltimateRace_australia_track");
 			}
         }
@@ -322,7 +322,7 @@ public class pauseMenu : MonoBehaviour{
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
             xmlDoc.LoadXml(www.data.ToString().Trim());
-            ProcessBooks1(xmlDoc.SelectNodes("Activity/GraphCounter"), 1);
+            ProcessResponse(xmlDoc.SelectNodes("Activity/GraphCounter"), 1);
             
 
         }
@@ -342,7 +342,7 @@ public class pauseMenu : MonoBehaviour{
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
             xmlDoc.LoadXml(www.data.ToString().Trim());
-            ProcessBooks1(xmlDoc.SelectNodes("Activity/GraphCounter"), 0);
+            ProcessResponse(xmlDoc.SelectNodes("Activity/GraphCounter"), 0);
 
             // To get the playerid
 
@@ -359,7 +359,7 @@ public class pauseMenu : MonoBehaviour{
     }
    
 
-    void ProcessBooks1(XmlNodeList nodes, int i)
+    void ProcessResponse(XmlNodeList nodes, int i)
     {
 
 

@@ -14,8 +14,8 @@ public abstract class Fresh
         net.jalsato.asdk.unity.Server.Reset();
         MenuGUI.checkSound = MenuGUI.is_sound_on = true;
         MenuGUI.win_race1 = MenuGUI.win_race2 = MenuGUI.win_race3 = false;
-        MenuGUI.is_sunnyEnrnmnt_unlocked = MenuGUI.is_snowEnrnmnt_unlocked = MenuGUI.is_rainyEnrnmnt_unlocked = false;
-        MenuGUI.indian_track_selected = MenuGUI.monaco_track_selected = MenuGUI.australian_track_selected = false;
+        MenuGUI.is_sunnyEnvironment_unlocked = MenuGUI.is_snowEnvironment_unlocked = MenuGUI.is_rainyEnvironment_unlocked = false;
+        MenuGUI.indian_track_selected = MenuGUI.canada_track_selected = MenuGUI.australian_track_selected = false;
     }
 
     protected static T Script<T>(string objectName) where T : Component => Host.Find(objectName).GetComponent<T>();

@@ -103,7 +103,7 @@ public class MenuTests : Fresh
             host.Do("click " + button);
             Assert.Equal("UltimateRace_" + scene + "_track", Player.scene);
         }
-        Assert.Equal((false, false, true), (MenuGUI.indian_track_selected, MenuGUI.monaco_track_selected, MenuGUI.australian_track_selected));
+        Assert.Equal((false, false, true), (MenuGUI.indian_track_selected, MenuGUI.canada_track_selected, MenuGUI.australian_track_selected));
     }
 
     [Fact]
@@ -118,7 +118,7 @@ public class MenuTests : Fresh
         host.Do("click mainmenu_btn");
         Assert.Equal(mainMenu, Controls);
 
-        MenuGUI.is_sunnyEnrnmnt_unlocked = MenuGUI.is_snowEnrnmnt_unlocked = MenuGUI.is_rainyEnrnmnt_unlocked = true;
+        MenuGUI.is_sunnyEnvironment_unlocked = MenuGUI.is_snowEnvironment_unlocked = MenuGUI.is_rainyEnvironment_unlocked = true;
         foreach (var (tile, scene) in new[] { ("sunny_day_unlocked", "india"), ("rainy_day_unlocked", "australia"), ("snow_day_unlocked", "canada") })
         {
             host.Do("load Menu");
@@ -126,7 +126,7 @@ public class MenuTests : Fresh
             host.Do("click " + tile);
             Assert.Equal("UltimateRace_" + scene + "_track", Player.scene);
         }
-        Assert.Equal((false, true, false), (MenuGUI.indian_track_selected, MenuGUI.monaco_track_selected, MenuGUI.australian_track_selected));
+        Assert.Equal((false, true, false), (MenuGUI.indian_track_selected, MenuGUI.canada_track_selected, MenuGUI.australian_track_selected));
     }
 
     [Fact]

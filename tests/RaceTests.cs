@@ -201,7 +201,7 @@ public class RaceTests : Fresh
 
         host.Do("click continue_btn");
         Assert.Equal("UltimateRace_canada_track", Player.scene);
-        Assert.True(MenuGUI.win_race1 && MenuGUI.is_sunnyEnrnmnt_unlocked && MenuGUI.monaco_track_selected && !MenuGUI.indian_track_selected);
+        Assert.True(MenuGUI.win_race1 && MenuGUI.is_sunnyEnvironment_unlocked && MenuGUI.canada_track_selected && !MenuGUI.indian_track_selected);
         Assert.Equal(2, Script<NewDriving>("PlayerCar").Race_no);
     }
 
@@ -238,11 +238,11 @@ public class RaceTests : Fresh
         Assert.Contains("21000", Controls);
         host.Do("click continue_btn");
         Assert.Equal("UltimateRace_australia_track", Player.scene);
-        Assert.True(MenuGUI.win_race2 && MenuGUI.is_snowEnrnmnt_unlocked && MenuGUI.australian_track_selected);
+        Assert.True(MenuGUI.win_race2 && MenuGUI.is_snowEnvironment_unlocked && MenuGUI.australian_track_selected);
 
         Win("australia", 150);
         Assert.Contains("31500", Controls);
-        Assert.True(MenuGUI.win_race3 && MenuGUI.is_rainyEnrnmnt_unlocked);
+        Assert.True(MenuGUI.win_race3 && MenuGUI.is_rainyEnvironment_unlocked);
         host.Do("click replay_btn");
         Assert.Equal("UltimateRace_australia_track", Player.scene);
         Win("australia", 150);
