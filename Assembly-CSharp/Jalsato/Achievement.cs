@@ -305,8 +305,7 @@ namespace Jalsato {
 		{
 			Hashtable table = MiniJSON.JsonDecode (json) as Hashtable;
 			if (table != null) {
-				Achievement achievement = ConvertFromHashtable (table);
-				return achievement;
+				return ConvertFromHashtable (table);
 			}
 			return null;
 		}

@@ -270,30 +270,30 @@ namespace Jalsato
 		/// <param name="table">Table.</param>
 		private static AchievementDescription ConvertFromHashtable (Hashtable table)
 		{
-			AchievementDescription descripition = new AchievementDescription ();
+			AchievementDescription description = new AchievementDescription ();
 			if (table.ContainsKey ("id")) {
-				descripition._id = (string)table ["id"];
+				description._id = (string)table ["id"];
 			}
 			if (table.ContainsKey ("title")) {
-				descripition._title = (string)table ["title"];
+				description._title = (string)table ["title"];
 			}
-			descripition._image = null;
+			description._image = null;
 			if (table.ContainsKey ("achievedDescription")) {
-				descripition._achievedDescription = (string)table ["achievedDescription"];
+				description._achievedDescription = (string)table ["achievedDescription"];
 			}
 			if (table.ContainsKey ("unachievedDescription")) {
-				descripition._unachievedDescription = (string)table ["unachievedDescription"];
+				description._unachievedDescription = (string)table ["unachievedDescription"];
 			}
 			if (table.ContainsKey ("hidden")) {
-				descripition._hidden = (bool)table ["hidden"];
+				description._hidden = (bool)table ["hidden"];
 			}
 			if (table.ContainsKey ("points")) {
-				descripition._points = (int)((double)table ["points"]); //convert double -> int
+				description._points = (int)((double)table ["points"]); //convert double -> int
 			}
 			if (table.ContainsKey ("completed")) {
-				descripition._completed = (bool)table ["completed"];
+				description._completed = (bool)table ["completed"];
 			}
-			return descripition;
+			return description;
 		}
 		
 		/// <summary>
@@ -304,8 +304,7 @@ namespace Jalsato
 		{
 			Hashtable table = MiniJSON.JsonDecode (json) as Hashtable;
 			if (table != null) {
-				AchievementDescription descripition = ConvertFromHashtable (table);
-				return descripition;
+				return ConvertFromHashtable (table);
 			}
 			return null;
 		}

@@ -135,11 +135,10 @@ namespace Jalsato {
 				UserScope.Global,
 				TimeScope.AllTime,
 				-1,
-				65535,
+				Score.MaxScoreCount,
 				(IScore[] gscores) => {
-					IScore[] convScores = gscores;
 					if (callback != null) {
-						callback (convScores);
+						callback (gscores);
 					} else {
 						Debug.LogWarning (string.Format ("Callback method is null."));
 					}
@@ -194,9 +193,8 @@ namespace Jalsato {
 		{
 			Achievement.LoadAchievements (
 				(IAchievement[] achievements) => {
-					IAchievement[] convAchievements = achievements;
 					if (callback != null) {
-						callback (convAchievements);
+						callback (achievements);
 					} else {
 						Debug.LogWarning (string.Format ("Callback method is null."));
 					}
@@ -211,9 +209,8 @@ namespace Jalsato {
 		{
 			AchievementDescription.LoadAchievementDescriptions (
 				(IAchievementDescription[] descriptions) => {
-					IAchievementDescription[] convDescriptions = descriptions;
 					if (callback != null) {
-						callback (convDescriptions);
+						callback (descriptions);
 					} else {
 						Debug.LogWarning (string.Format ("Callback method is null."));
 					}
