@@ -7,7 +7,7 @@ public class MenuTests : Fresh
     private static readonly string[] mainMenu = { "background", "play", "quickrace", "Sound_on", "help" };
 
     [Fact]
-    public void G1_the_menu_logs_in_plays_its_music_and_draws_the_main_menu()
+    public void The_menu_logs_in_plays_its_music_and_draws_the_main_menu()
     {
         Assert.False(Authorizer.IsAuthorized());
         host.Start("Menu");
@@ -24,7 +24,7 @@ public class MenuTests : Fresh
     }
 
     [Fact]
-    public void G1_the_menu_restores_a_sound_turned_off_and_does_not_log_in_again()
+    public void The_menu_restores_a_sound_turned_off_and_does_not_log_in_again()
     {
         Authorizer.Login(null);
         Player.log.Clear();
@@ -37,7 +37,7 @@ public class MenuTests : Fresh
     }
 
     [Fact]
-    public void G2_the_sound_button_flips_the_sound_and_its_button()
+    public void The_sound_button_flips_the_sound_and_its_button()
     {
         host.Start("Menu");
         host.Do("click Sound_on");
@@ -71,7 +71,7 @@ public class MenuTests : Fresh
     }
 
     [Fact]
-    public void G3_help_opens_with_its_tutorial_art_and_closes_to_the_main_menu()
+    public void Help_opens_with_its_tutorial_art_and_closes_to_the_main_menu()
     {
         host.Start("Menu");
         host.Do("click help");
@@ -83,7 +83,7 @@ public class MenuTests : Fresh
     }
 
     [Fact]
-    public void G4_tracks_load_when_unlocked_and_select_their_flag()
+    public void Tracks_load_when_unlocked_and_select_their_flag()
     {
         host.Start("Menu");
         host.Do("click play");
@@ -107,7 +107,7 @@ public class MenuTests : Fresh
     }
 
     [Fact]
-    public void G5_quick_race_tiles_load_their_track_when_unlocked()
+    public void Quick_race_tiles_load_their_track_when_unlocked()
     {
         host.Start("Menu");
         host.Do("click quickrace");
@@ -130,7 +130,7 @@ public class MenuTests : Fresh
     }
 
     [Fact]
-    public void G12_the_car_selection_screen_draws_and_its_back_button_loads_custom()
+    public void The_car_selection_screen_draws_and_its_back_button_loads_custom()
     {
         host.Start("CarSelection");
         Assert.Equal(new[] { "Header", "CarSelectionWin", "backbtn" }, Controls);
@@ -140,7 +140,7 @@ public class MenuTests : Fresh
     }
 
     [Fact]
-    public void G13_win_and_lose_screens_draw_their_background_and_buttons()
+    public void Win_and_lose_screens_draw_their_background_and_buttons()
     {
         host.Start("WinScreen");
         Assert.Equal(new[] { "Bg_Win", "nextbtn", "reloadgame" }, Controls);

@@ -43,7 +43,7 @@ public class RaceTests : Fresh
     private static string Playing => string.Join(",", Script<Start_light>("Main Camera").gameObject.GetComponents<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name));
 
     [Fact]
-    public void G6_the_countdown_follows_the_skipped_intro_and_frees_the_cars()
+    public void The_countdown_follows_the_skipped_intro_and_frees_the_cars()
     {
         Race("india", skip: false);
         host.Do("wait 3");
@@ -65,7 +65,7 @@ public class RaceTests : Fresh
     }
 
     [Fact]
-    public void G6_the_intro_ends_by_its_animation_event_without_a_skip()
+    public void The_intro_ends_by_its_animation_event_without_a_skip()
     {
         Race("india", skip: false);
         host.Do("wait 7.9");
@@ -78,7 +78,7 @@ public class RaceTests : Fresh
     }
 
     [Fact]
-    public void G7_five_laps_of_checkpoints_complete_the_race_with_times_texts_and_bonus()
+    public void Five_laps_of_checkpoints_complete_the_race_with_times_texts_and_bonus()
     {
         Race("india");
         var laps = Script<Lap_count>("PlayerCar");
@@ -138,7 +138,7 @@ public class RaceTests : Fresh
     }
 
     [Fact]
-    public void G8_the_pause_menu_pauses_toggles_sound_opens_help_and_returns_to_the_menu()
+    public void The_pause_menu_pauses_toggles_sound_opens_help_and_returns_to_the_menu()
     {
         Race("india");
         host.Do("click Pause");
@@ -180,7 +180,7 @@ public class RaceTests : Fresh
     }
 
     [Fact]
-    public void G9_a_won_race_shows_the_banner_then_the_score_sent_to_the_leaderboard_and_continues()
+    public void A_won_race_shows_the_banner_then_the_score_sent_to_the_leaderboard_and_continues()
     {
         Race("india");
         host.Do("speed PlayerCar 100");
@@ -251,7 +251,7 @@ public class RaceTests : Fresh
     }
 
     [Fact]
-    public void G10_the_australia_track_is_wet_and_the_others_dry_even_when_loaded_after_it()
+    public void The_australia_track_is_wet_and_the_others_dry_even_when_loaded_after_it()
     {
         Race("india", skip: false);
         Assert.Null(RenderSettings.skybox);
@@ -266,7 +266,7 @@ public class RaceTests : Fresh
     }
 
     [Fact]
-    public void G11_a_tyre_in_a_zone_shows_its_effect_while_the_car_moves()
+    public void A_tyre_in_a_zone_shows_its_effect_while_the_car_moves()
     {
         Race("india");
         GameObject Effect(string tyre, int index) => Host.Find("PlayerCar").transform.GetChild(new[] { "Tyre_FL", "Tyre_FR", "Tyre_RL", "Tyre_RR" }.ToList().IndexOf(tyre)).GetChild(index).gameObject;

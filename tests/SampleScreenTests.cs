@@ -5,7 +5,7 @@ using Xunit;
 public class SampleScreenTests : Fresh
 {
     [Fact]
-    public void S1_main_scene_logs_in_loads_the_samples_and_shows_the_request_attribute()
+    public void Main_scene_logs_in_loads_the_samples_and_shows_the_request_attribute()
     {
         host.Start("MainScene");
         Assert.True(Authorizer.IsAuthorized());
@@ -29,7 +29,7 @@ public class SampleScreenTests : Fresh
     }
 
     [Fact]
-    public void S2_platform_scene_shows_the_user_badge_versions_settings_and_signed_requests()
+    public void Platform_scene_shows_the_user_badge_versions_settings_and_signed_requests()
     {
         host.Start("MainScene");
         host.Do("click Platform");
@@ -63,7 +63,7 @@ public class SampleScreenTests : Fresh
     }
 
     [Fact]
-    public void S3_authorizer_scene_logs_in_and_out_upgrades_and_shows_the_token()
+    public void Authorizer_scene_logs_in_and_out_upgrades_and_shows_the_token()
     {
         host.Start("AuthorizerScene");
         Assert.Equal("Not Authorized", Click("Is Authorized?"));
@@ -82,7 +82,7 @@ public class SampleScreenTests : Fresh
     }
 
     [Fact]
-    public void S4_user_scene_loads_thumbnails_the_user_friends_and_ignored_users()
+    public void User_scene_loads_thumbnails_the_user_friends_and_ignored_users()
     {
         host.Start("MainScene");
         host.Do("click User");
@@ -105,7 +105,7 @@ public class SampleScreenTests : Fresh
     }
 
     [Fact]
-    public void S5_leaderboard_scene_loads_boards_icons_and_scores_and_reports_and_deletes()
+    public void Leaderboard_scene_loads_boards_icons_and_scores_and_reports_and_deletes()
     {
         host.Start("MainScene");
         host.Do("click Leaderboard");
@@ -144,7 +144,7 @@ public class SampleScreenTests : Fresh
     }
 
     [Fact]
-    public void S6_notification_board_scene_opens_both_boards()
+    public void Notification_board_scene_opens_both_boards()
     {
         host.Start("NotificationBoardScene");
         host.Do("click SNS");

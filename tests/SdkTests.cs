@@ -18,7 +18,7 @@ public class SdkTests : Fresh
     }
 
     [Fact]
-    public void L1_achievements_load_report_progress_describe_and_load_icons()
+    public void Achievements_load_report_progress_describe_and_load_icons()
     {
         var podium = Achievements().Single(a => a.id == "5002");
         Assert.Equal("Podium", podium.achievementDescription.title);
@@ -44,7 +44,7 @@ public class SdkTests : Fresh
     }
 
     [Fact]
-    public void L2_friend_codes_are_requested_verified_and_deleted()
+    public void Friend_codes_are_requested_verified_and_deleted()
     {
         Code made = null, loaded = null;
         FriendCode.RequestCode("day 3", code => made = code, null);
@@ -62,7 +62,7 @@ public class SdkTests : Fresh
     }
 
     [Fact]
-    public void L3_moderated_texts_are_created_loaded_updated_and_deleted()
+    public void Moderated_texts_are_created_loaded_updated_and_deleted()
     {
         ModeratedText text = null;
         ModeratedText.Create("Fastest lap!", created => text = created, null);
@@ -77,7 +77,7 @@ public class SdkTests : Fresh
     }
 
     [Fact]
-    public void L4_a_local_notification_fires_after_its_interval_unless_cancelled()
+    public void A_local_notification_fires_after_its_interval_unless_cancelled()
     {
         var fired = new List<string>();
         Hashtable Notification(int id) => new Hashtable { ["notifyId"] = id, ["title"] = "Race", ["interval"] = 2, ["callbackParam"] = "reminder" + id };
@@ -95,7 +95,7 @@ public class SdkTests : Fresh
     }
 
     [Fact]
-    public void L5_a_payment_item_sets_its_java_object()
+    public void A_payment_item_sets_its_java_object()
     {
         var item = new PaymentItem("boost", "Turbo boost", 120, 2, "http://shop.example/boost.png", "Doubles the top speed");
         Assert.Contains("unitPrice=120", item.ToString());
@@ -105,7 +105,7 @@ public class SdkTests : Fresh
     }
 
     [Fact]
-    public void L6_the_social_platform_works_through_the_sdk()
+    public void The_social_platform_works_through_the_sdk()
     {
         var platform = SocialPlatform.GetInstance();
         Assert.Same(platform, Social.Active);
