@@ -20,7 +20,7 @@ public class Lap_count : MonoBehaviour {
 	private AIDriverController aidriverController;
 	private AIDriverMotor aidriverMotor;
 	public int minutes, seconds, hundredths;
-	int playercount;
+	int player_lap;
 	public GameObject timeText, lapText, best_lap_text;
 	public float best_lap ;
 	public Texture2D final_lap_texture;
@@ -136,7 +136,7 @@ public class Lap_count : MonoBehaviour {
 		
 		if ( ("PlayerCar") == this.gameObject.name ) {
 			
-			playercount = lap_count;
+			player_lap = lap_count;
 			int time_in_hundredths = (int)(ellapsedTime_to_show*100);
 			
 			minutes = (time_in_hundredths/6000);
@@ -146,9 +146,9 @@ public class Lap_count : MonoBehaviour {
 			timeText.guiText.text = "" + minutes + ":" + (seconds) + ":" + hundredths;
 			
 			if (Race_completed == false)
-				lapText.guiText.text = "" + playercount + "/" + Total_lap;
+				lapText.guiText.text = "" + player_lap + "/" + Total_lap;
 			else
-				lapText.guiText.text = "" + (playercount - 1) + "/" + Total_lap;
+				lapText.guiText.text = "" + (player_lap - 1) + "/" + Total_lap;
 			
 			
 		}
